@@ -72,11 +72,10 @@ class Program
     }
     public static void writeLog(String text)
         {
-            // One log file per day, for example log05032024.txt. "hh" is a 12-hour clock with no
-            // AM/PM marker, so 3 PM and 3 AM log the same hour.
+            // One log file per day, for example log05032024.txt.
             String logFile = AppDomain.CurrentDomain.BaseDirectory + "\\log" + DateTime.Now.Date.ToString("ddMMyyyy") + ".txt";
             StreamWriter logW = new StreamWriter(logFile, true);
-            logW.WriteLine(DateTime.Now.ToString("dd.MM.yyyy hh:mm:ss ") + ": " + text);
+            logW.WriteLine(DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss ") + ": " + text);
             logW.Close();
         }
 		static void Main(string[] args)
