@@ -35,7 +35,16 @@ public class ProgramTests : IDisposable
         System.IO.File.WriteAllText(path, text);
         System.IO.File.SetLastWriteTime(path, new DateTime(2020, 1, 5));
         if (marked)
-            Process.Start("chmod", "u+x " + path).WaitForExit();
+            Exit("chmod", "u+x " + path);
+    }
+
+    static int Exit(string command, string arguments)
+    {
+        using (Process process = Process.Start(command, arguments))
+        {
+            process.WaitForExit();
+            return process.ExitCode;
+        }
     }
 
     string Run()
@@ -77,6 +86,7 @@ public class ProgramTests : IDisposable
         Assert.Equal("реестр\nплатёж\n", System.IO.File.ReadAllText(Path.Combine(Out, "a0506960_003.esd")));
         Assert.Contains("Всего скопировано: 3 файлов.", output);
         Assert.Contains("Всего скопировано: 3 файлов.", Log());
+        Assert.All(Directory.GetFiles(In), path => Assert.NotEqual(0, Exit("test", "-x " + path)));
         Assert.Contains("Всего скопировано: 0 файлов.", Run());
     }
 
