@@ -19,16 +19,17 @@ class Program
             while ((s = sr.ReadLine()) != null)
             {
                 // Lines are lowercased and trimmed so that matching ignores case and surrounding
-                // spaces.
-                Array.Add((s.ToLower().Trim()));
+                // spaces; blank lines are skipped, as an empty keyword would match every line.
+                if (s.Trim() != "")
+                    Array.Add((s.ToLower().Trim()));
             }
             sr.Close();
             return Array;
         }
     /// <summary>
     /// Lines are checked in file order, and within a line EPD keywords win over ESID, so the first
-    /// line that matches anything decides. An empty keyword line matches every line, because
-    /// Contains("") is true.
+    /// line that matches anything decides. loadFromFile drops blank lines, since an empty keyword
+    /// would match every line (Contains("") is true).
     /// </summary>
     public static int compareEPD_ESID(ArrayList inFile, ArrayList arrayEPD, ArrayList arrayESID)
         {

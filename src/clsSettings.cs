@@ -82,12 +82,13 @@ public    class clsSettings
 								instance = (clsSettings)xs.Deserialize(fs);
 							}
 						}
-						catch
+						catch (Exception ex)
 						{
-							// Any read or parse failure, including a missing file, falls back to
-							// the built-in defaults and overwrites config.xml with them.
+							// Any read or parse failure falls back to the built-in defaults; only a
+							// missing config.xml is written with them, so a broken one is kept.
 							instance = new clsSettings();
-							instance.Save();
+							if (ex is FileNotFoundException)
+								instance.Save();
 						}
 					}
 				}
@@ -108,9 +109,7 @@ public    class clsSettings
 			using (FileStream fs = new FileStream(directoryName + "\\config.xml", FileMode.Create))
 			{
 				XmlSerializer xs = new XmlSerializer(typeof(clsSettings));
-				// This writes the shared instance, not this object, so saving a clone from
-				// GetClone stores the old values unless NewConfig is called first.
-				xs.Serialize(fs, instance);
+				xs.Serialize(fs, this);
 			}
 		}
 		

@@ -20,7 +20,7 @@ public class ProgramTests : IDisposable
         Directory.CreateDirectory(Out);
         System.IO.File.Copy(typeof(clsSettings).Assembly.Location, Path.Combine(dir, "razbor_EPD_ESID.exe"));
         System.IO.File.WriteAllText(Path.Combine(dir, "config.xml"), "<clsSettings><FolderInFile>" + In + "</FolderInFile></clsSettings>");
-        System.IO.File.WriteAllText(Path.Combine(dir, "epd.txt"), "ПЛАТЁЖ\n");
+        System.IO.File.WriteAllText(Path.Combine(dir, "epd.txt"), "ПЛАТЁЖ\n\n");
         System.IO.File.WriteAllText(Path.Combine(dir, "esid.txt"), "  Реестр \n");
     }
 
