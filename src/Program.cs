@@ -54,7 +54,6 @@ class Program
         }
     public static String searchUSB(String folderOUT)
     {
-        String drivename ;
         DriveInfo[] allDrives = DriveInfo.GetDrives();
         foreach (DriveInfo d in allDrives)
         {
@@ -64,8 +63,7 @@ class Program
             {
                 if (Directory.Exists(d.Name + folderOUT)) 
                 {
-                    drivename = d.Name;
-                    return drivename;
+                    return d.Name;
                 }
             }
         }
