@@ -9,7 +9,7 @@ class Program
 	{
     public static ArrayList loadFromFile(String fileName)
         {
-            ArrayList Array = new ArrayList();
+            ArrayList lines = new ArrayList();
 
             // Returns null for a missing file, not an empty list; callers check existence first.
             if (!File.Exists(fileName))
@@ -21,10 +21,10 @@ class Program
                 // Lines are lowercased and trimmed so that matching ignores case and surrounding
                 // spaces; blank lines are skipped, as an empty keyword would match every line.
                 if (s.Trim() != "")
-                    Array.Add((s.ToLower().Trim()));
+                    lines.Add((s.ToLower().Trim()));
             }
             sr.Close();
-            return Array;
+            return lines;
         }
     /// <summary>
     /// Lines are checked in file order, and within a line EPD keywords win over ESID, so the first
@@ -145,7 +145,7 @@ class Program
                if ((attributes & FileAttributes.Archive) == FileAttributes.Archive) //смотрим именно установку бита Archive
                {
 
-                   ArrayList accp = loadFromFile(filesINarr[j]);//файл с текущим FI.DAT
+                   ArrayList acpLines = loadFromFile(filesINarr[j]);//файл с текущим FI.DAT
                    String tempFile = Path.GetFileName(filesINarr[j]); //как имя файла без пути, для того чтобы его разбить в имени файла 
                    // acp999 и acp0 - имя номер FI.DAT
                    //параметры имени: день и номер
@@ -158,7 +158,7 @@ class Program
                    // the same target, which File.Copy then overwrites.
                    newFile = driveFOLD + "\\a"+ dayF + "06960_" + numF;
                                       
-                   int copyTOkey = compareEPD_ESID(accp, arrayEPD, arrayESID);
+                   int copyTOkey = compareEPD_ESID(acpLines, arrayEPD, arrayESID);
 
                     //соответствия с EPD  и с ESID просто слепое  копирование
                     if (copyTOkey == 0)
